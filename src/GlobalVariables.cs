@@ -20,6 +20,7 @@ public class GlobalVariables : MonoBehaviour
         applicationID = "com.Test.Package.Name";
         // Integer Random.Range excludes the maximum, so the starting level is 0 to 18.
         currentLvl = Random.Range(0, 19);
+        GameData.Init();
     }
 
     public static bool bPauseGame = false;//Пауза скриптов, сейчас так же стоит пауза UI
@@ -64,6 +65,16 @@ public class GlobalVariables : MonoBehaviour
         if (pauseSource == PauseSource.UI)
         {
             bPauseUI = false;
+        }
+
+        // Once no pause source is left, the game goes on.
+        if (bPauseGame && !bPauseUI)
+        {
+            bPauseGame = false;
+            if (OnFLContinueGame != null)
+            {
+                OnFLContinueGame();
+            }
         }
 
         if (!bPauseGame && pauseSource == PauseSource.UI)

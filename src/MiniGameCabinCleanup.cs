@@ -12,6 +12,10 @@ public class MiniGameCabinCleanup : MonoBehaviour
         // reset here. Phase 1 reads its total from them once CNextPhase runs.
         DragToLocation.ToClean = 0;
         DragToLocation.ToClean_L2 = 0;
+        Clean.CleanAndFixItemsCount1 = 0;
+        Clean.CleanAndFixItemsCount2 = 0;
+        CleaningTool.OneToolEnabledNo = 0;
+        CleaningTool.activeToolNo = 1;
 
         Instance = this;
         // Dragging stays off through the intro and is switched on only at the end of phase 1
