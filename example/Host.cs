@@ -109,7 +109,7 @@ public static class Host
             CanvasGroup group = o.GetComponent<CanvasGroup>();
             Animator anim = o.GetComponent<Animator>();
             if (text != null) s.Append(" text \"").Append(text.text).Append('"');
-            if (image != null && image.enabled) s.Append(" sprite ").Append(image.sprite == null ? "none" : image.sprite.name).Append(" fill ").Append(image.fillAmount);
+            if (image != null) s.Append(image.enabled ? " sprite " + (image.sprite == null ? "none" : image.sprite.name) + " fill " + image.fillAmount : " image off");
             if (group != null) s.Append(" alpha ").Append(group.alpha.ToString("0.00", CultureInfo.InvariantCulture));
             if (anim != null) s.Append(" state ").Append(anim.state);
             s.AppendLine();

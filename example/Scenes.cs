@@ -58,7 +58,7 @@ public static class Scenes
 
         home.SoundOn = Add<Image>("SoundOn", home.transform, 8, 4);
         home.SoundOff = Add<Image>("SoundOff", home.transform, 8, 4);
-        home.ButtonRate = Make("ButtonRate", home.transform, 8, 3);
+        home.ButtonRate = Add<Image>("ButtonRate", home.transform, 8, 3).gameObject;
         home.scrollRectMap = Add<ScrollRect>("Map", home.transform);
         home.scrollRectMap.gameObject.AddComponent<ScrollingSoundHandler>();
         home.BGMap = Make("BGMap", home.scrollRectMap.transform).transform;
@@ -144,7 +144,7 @@ public static class Scenes
         CanvasGroup top = Add<CanvasGroup>("Top");
         game.ShowOnStart = new[] { top };
         game.txtGoal = Add<Text>("Goal", top.transform, -7, 4.5f);
-        game.ButtonNext = Make("ButtonNext", Add<Animator>("ButtonNextHolder", top.transform, 7, -4).transform, 7, -4);
+        game.ButtonNext = Add<Image>("ButtonNext", Add<Animator>("ButtonNextHolder", top.transform, 7, -4).transform, 7, -4).gameObject;
 
         // The X-ray view: a bag with the items between TL and BR, the removal points around it.
         game.XRayGameCanvas = Add<CanvasGroup>("XRayGame");
@@ -237,7 +237,7 @@ public static class Scenes
         game.ItemsToClean3 = new[] { Spot("Dirt0", 1, -4, -1), Spot("Dirt1", 1, 4, -1) };
         game.ItemsToClean4 = new[] { Spot("Seat0", 2, -4, 2), Spot("Seat1", 2, 4, 2) };
 
-        game.buttonNext = Make("ButtonNext", Add<Animator>("ButtonNextHolder", null, 7, -4).transform, 7, -4);
+        game.buttonNext = Add<Image>("ButtonNext", Add<Animator>("ButtonNextHolder", null, 7, -4).transform, 7, -4).gameObject;
         Place(tutorial, 1, game.animToolsHolder.transform, game.animToolsHolder.transform);
     }
 

@@ -74,6 +74,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void Save() { }
+        public static void DeleteAll() { values.Clear(); }
     }
 
     public static class Application
