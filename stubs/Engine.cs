@@ -20,7 +20,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public const float step = 0.02f;
+        internal const float step = 0.02f;
         public static float timeScale = 1;
         public static double timeAsDouble { get; internal set; }
         public static float deltaTime { get { return step * timeScale; } }

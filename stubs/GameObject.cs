@@ -15,14 +15,12 @@ namespace UnityEngine
     public class Object
     {
         string objectName;
-        internal bool destroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go) go.DestroyTree();
-            else if (obj is Component c && !(c is Transform)) { c.gameObject.components.Remove(c); c.destroyed = true; }
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -37,7 +35,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool kept;
+        internal bool kept, destroyed;
         bool active = true;
 
         public GameObject(string name)

@@ -27,7 +27,11 @@ public class CabinCleanupTests : GameTest
         Assert.True(Find("Tool1").activeSelf);
         Assert.Null(Find("TrashCan"));
         Assert.Equal(0, Bar);
-        Run("drag Tool1 Dirt1", "wait 0.5", "drag Tool1 Dirt0", "wait 2");
+        AssertHint(1);
+        Assert.Equal(Find("Dirt1").transform.position, Tutorial1.Tutorial.Instance.tutEndPos[1].position);
+        Run("drag Tool1 Dirt1", "wait 0.5");
+        Assert.False(Tutorial1.Tutorial.Instance.Hand.activeSelf);
+        Run("drag Tool1 Dirt0", "wait 2");
         Assert.Equal("Dirt0Clean", Get<Image>("Dirt0").sprite.name);
         Assert.Equal(0.5f, Bar, 4);
 
