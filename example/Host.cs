@@ -36,8 +36,9 @@ public static class Host
                 EngineLoop.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
                 return "waited " + w[1] + " s";
             case "event" when w.Length > 2:
-                if (Find(w[1]) == null) return w[1] + " not found";
-                Find(w[1]).SendMessage(w[2]);
+                GameObject animated = Find(w[1]);
+                if (animated == null) return w[1] + " not found";
+                animated.SendMessage(w[2]);
                 return "event " + w[2] + " on " + w[1];
             case "focus" when w.Length > 1:
                 EngineLoop.SendFocus(w[1] == "back");

@@ -46,7 +46,7 @@ public static class Scenes
 
     static void Home()
     {
-        Add<Camera>("MainCamera", null, 0, 0).transform.position = new Vector3(0, 0, -10);
+        MainCamera();
         MenuManager menu = Canvas();
 
         HomeScene home = Add<HomeScene>("HomeScene");
@@ -66,8 +66,7 @@ public static class Scenes
 
     static void CheckIn()
     {
-        GameObject cam = Add<Camera>("MainCamera").gameObject;
-        cam.transform.position = new Vector3(0, 0, -10);
+        GameObject cam = MainCamera();
         MiniGameCheckIn game = cam.AddComponent<MiniGameCheckIn>();
         XRayGame xRay = cam.AddComponent<XRayGame>();
 
@@ -201,8 +200,7 @@ public static class Scenes
 
     static void CabinCleanup()
     {
-        GameObject cam = Add<Camera>("MainCamera").gameObject;
-        cam.transform.position = new Vector3(0, 0, -10);
+        GameObject cam = MainCamera();
         MiniGameCabinCleanup game = cam.AddComponent<MiniGameCabinCleanup>();
         Canvas();
         game.animStewardes1 = Stewardess("Stewardess1");
@@ -248,6 +246,14 @@ public static class Scenes
         spot.gameObject.AddComponent<Image>().sprite = new Sprite(name + "Dirty", 100, 100);
         spot.CleanImg = new Sprite(name + "Clean", 100, 100);
         return spot;
+    }
+
+    /// <summary>The camera, 10 units in front of the scene; the mini-games put their script on it.</summary>
+    static GameObject MainCamera()
+    {
+        GameObject cam = Add<Camera>("MainCamera").gameObject;
+        cam.transform.position = new Vector3(0, 0, -10);
+        return cam;
     }
 
     /// <summary>The scene's canvas, with its message and win popups hidden.</summary>

@@ -93,7 +93,7 @@ namespace UnityEngine
                 MethodInfo m = EngineLoop.Method(b.GetType(), methodName);
                 if (m == null) continue;
                 received = true;
-                EngineLoop.Call(b, m, m.GetParameters().Length == 1 ? new[] { value } : null);
+                EngineLoop.Call(b, m, new[] { value });
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -166,8 +166,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            MethodInfo m = EngineLoop.Method(GetType(), methodName);
-            IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            IEnumerator routine = (IEnumerator)EngineLoop.Call(this, EngineLoop.Method(GetType(), methodName), new[] { value });
             return EngineLoop.StartRoutine(this, routine, methodName);
         }
 
