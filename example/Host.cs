@@ -13,12 +13,16 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    public const string Help = "commands: click OBJECT METHOD [INT|OBJECT] | drag OBJECT OBJECT | wait SECONDS | event OBJECT METHOD | focus lost|back | list | quit";
+    static GameObject held;
+    static PointerEventData touch;
+
+    public const string Help = "commands: click OBJECT METHOD [INT|OBJECT] | drag OBJECT OBJECT | hold OBJECT OBJECT | release | wait SECONDS | event OBJECT METHOD | focus lost|back | list | quit";
 
     /// <summary>A new run: the persistent managers, then the first scene.</summary>
     public static void Start(string sceneName)
     {
         EngineLoop.Reset();
+        held = null;
         Scenes.Register();
         EngineLoop.Build(Scenes.Boot);
         SceneManager.LoadScene(sceneName);
@@ -32,6 +36,8 @@ public static class Host
         {
             case "click" when w.Length > 2: return Click(w[1], w[2], w.Length > 3 ? w[3] : null);
             case "drag" when w.Length > 2: return Drag(w[1], w[2]);
+            case "hold" when w.Length > 2: return Hold(w[1], w[2]);
+            case "release": return Release();
             case "wait" when w.Length > 1:
                 EngineLoop.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
                 return "waited " + w[1] + " s";
@@ -67,24 +73,44 @@ public static class Host
     /// <summary>Touch down on one object, move onto the other over 0.2 s, hold 0.5 s, release.</summary>
     public static string Drag(string from, string to)
     {
+        string answer = Hold(from, to);
+        if (held == null) return answer;
+        Release();
+        return "dragged " + from + " onto " + to;
+    }
+
+    /// <summary>Touch down on one object, move onto the other over 0.2 s, hold 0.5 s; the finger stays down.</summary>
+    public static string Hold(string from, string to)
+    {
+        if (held != null) Release();
         if (Blocked) return "blocked";
         GameObject a = Find(from), b = Find(to);
         if (a == null || !a.activeInHierarchy) return from + " is not on screen";
         if (b == null) return to + " not found";
         Vector3 start = Camera.main.WorldToScreenPoint(a.transform.position);
         Vector3 end = Camera.main.WorldToScreenPoint(b.transform.position);
-        PointerEventData data = new PointerEventData();
+        held = a;
+        touch = new PointerEventData();
         Input.mousePosition = new Vector3(start.x, start.y);
-        a.GetComponent<IBeginDragHandler>()?.OnBeginDrag(data);
+        a.GetComponent<IBeginDragHandler>()?.OnBeginDrag(touch);
         for (int i = 1; i <= 35; i++)
         {
             Vector3 p = Vector3.Lerp(start, end, i / 10f);
             Input.mousePosition = new Vector3(p.x, p.y);
-            a.GetComponent<IDragHandler>()?.OnDrag(data);
+            a.GetComponent<IDragHandler>()?.OnDrag(touch);
             EngineLoop.Frame();
         }
-        a.GetComponent<IEndDragHandler>()?.OnEndDrag(data);
-        return "dragged " + from + " onto " + to;
+        return "holding " + from + " over " + to;
+    }
+
+    /// <summary>Lifts the held finger.</summary>
+    public static string Release()
+    {
+        if (held == null) return "no finger is down";
+        GameObject a = held;
+        held = null;
+        a.GetComponent<IEndDragHandler>()?.OnEndDrag(touch);
+        return "released " + a.name;
     }
 
     /// <summary>The first object of that name (a shown one before a hidden one), then a path below it.</summary>

@@ -19,5 +19,6 @@ public static class Program
             if (Console.IsInputRedirected) Console.WriteLine("> " + line);
             Console.WriteLine(Host.Run(line));
         }
+        PlayerPrefs.Save();
     }
 }

@@ -71,7 +71,7 @@ public static class Scenes
         XRayGame xRay = cam.AddComponent<XRayGame>();
 
         MenuManager menu = Canvas();
-        game.PopUpHelpXrayGame = Make("PopUpHelpXrayGame", menu.transform.Find("PopUps"));
+        game.PopUpHelpXrayGame = Add<Image>("PopUpHelpXrayGame", menu.transform.Find("PopUps")).gameObject;
         game.PopUpHelpXrayGame.SetActive(false);
         Make("TopMovementLimit", null, 0, 4.5f);
         Make("DragItemParent");

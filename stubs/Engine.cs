@@ -62,9 +62,27 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in memory for the run.</summary>
+    /// <summary>Kept on disk as Unity does, in a plain file in the working directory: one key=value a line.</summary>
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, int> values = new Dictionary<string, int>();
+        const string path = "PlayerPrefs.txt";
+        static Dictionary<string, int> stored;
+
+        static Dictionary<string, int> values
+        {
+            get
+            {
+                if (stored != null) return stored;
+                stored = new Dictionary<string, int>();
+                if (System.IO.File.Exists(path))
+                    foreach (string line in System.IO.File.ReadAllLines(path))
+                    {
+                        int split = line.LastIndexOf('=');
+                        if (split > 0) stored[line.Substring(0, split)] = int.Parse(line.Substring(split + 1));
+                    }
+                return stored;
+            }
+        }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -73,8 +91,13 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void Save() { }
-        public static void DeleteAll() { values.Clear(); }
+        public static void Save() { System.IO.File.WriteAllLines(path, values.Select(p => p.Key + "=" + p.Value)); }
+
+        public static void DeleteAll()
+        {
+            values.Clear();
+            System.IO.File.Delete(path);
+        }
     }
 
     public static class Application

@@ -218,23 +218,24 @@ public class CheckInTests : GameTest
         StartCheckIn();
         StampAndOpenTicket();
         FillTicket();
-        HoldThenRefocus(Get<DragItem>("XRayMachine"));
+        HoldThenRefocus("XRayMachine", "Goal");
         Assert.False(Get<DragItem>("XRayMachine").bDrag);
 
         Run("drag XRayMachine XRayPlace", "wait 4");
-        HoldThenRefocus(Get<DragXRayItem>("Item0"));
+        HoldThenRefocus("Item0", "Item5");
         Assert.Equal("Bag", Find("Item0").transform.parent.name);
     }
 
-    /// <summary>Touches the item, moves away, loses and regains focus: the item must be back.</summary>
-    static void HoldThenRefocus(UnityEngine.EventSystems.IBeginDragHandler item)
+    /// <summary>Holds the item over another, loses and regains focus: the item must be back, and the release changes nothing.</summary>
+    static void HoldThenRefocus(string item, string over)
     {
-        Transform t = ((Component)item).transform;
+        Transform t = Find(item).transform;
         Vector3 start = t.position;
-        Input.mousePosition = Camera.main.WorldToScreenPoint(start);
-        item.OnBeginDrag(null);
-        Input.mousePosition = Camera.main.WorldToScreenPoint(start + new Vector3(0.5f, 0.5f, 0));
-        Run("wait 0.5", "focus lost", "focus back", "wait 1");
+        Run("hold " + item + " " + over);
+        Assert.NotEqual(start, t.position);
+        Run("focus lost", "focus back", "wait 1");
+        Assert.Equal(start, t.position);
+        Run("release");
         Assert.Equal(start, t.position);
     }
 }

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        PlayerPrefs.DeleteAll();
         Assert.DoesNotContain("Exception", Output);
     }
 
