@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Starts the game at HomeScene (or the scene named as the first argument; a second argument seeds
-/// the random numbers) and plays the typed touches read from standard input, one a line.
+/// the random numbers) and plays the typed touches read from standard input, one a line. At the end
+/// it saves the settings, as Unity does on quit.
 /// </summary>
 public static class Program
 {
