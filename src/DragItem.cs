@@ -164,7 +164,7 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 	IEnumerator SnapToTarget(Transform target)
 	{ 
 		// Afterwards only an item with ItemNo 0 can start a drag (see the gate in OnBeginDrag); -1
-		// would allow any item.
+		// would allow any item. A wrong answer reopens its group at the end.
 		OneItemEnabledNo = 0;
 
 		bDrag = false;
@@ -207,11 +207,11 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 			int TravelNo = int.Parse(animationType.Replace("TicketDestination", ""));
 			if (MiniGameCheckIn.travelDestination == TravelNo)
 			{
-				// Locks the five destination options under the original parent; needs at least
-				// five children there.
+				// Locks the five other destination options under the original parent; one still
+				// sliding back is away from it and skipped.
 				for(int i=0;i<5;i++)
 				{
-					if(ParentOld.GetChild(i)!=null)
+					if(i < ParentOld.childCount)
 						ParentOld.GetChild(i).GetComponent<DragItem>().bIskoriscen = true;
 				}
 
@@ -245,10 +245,10 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 			int TravelNo = int.Parse(animationType.Replace("AddClass", ""));
 			if (MiniGameCheckIn.travelClass == TravelNo)
 			{
-				// Locks both class options; needs at least two children.
+				// Locks both other class options that are under the original parent.
 				for (int i = 0; i < 2; i++)
 				{
-					if (ParentOld.GetChild(i) != null)
+					if (i < ParentOld.childCount)
 						ParentOld.GetChild(i).GetComponent<DragItem>().bIskoriscen = true;
 				}
 
@@ -281,8 +281,8 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 			int TravelNo = int.Parse(animationType.Replace("AddSeatPosition", ""));
 			if (MiniGameCheckIn.travelSeat == TravelNo)
 			{
-				// Locks only the first sibling.
-				if (ParentOld.GetChild(0) != null)
+				// Locks only the first sibling, if it is under the original parent.
+				if (ParentOld.childCount > 0)
 				ParentOld.GetChild(0).GetComponent<DragItem>().bIskoriscen = true;
 
 				float pom;
@@ -331,6 +331,13 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 
 			// Doesn't require a receiver, so a scene without ShowXRayGame is not an error.
 			Camera.main.SendMessage("ShowXRayGame", SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A wrong ticket answer snaps nowhere: it slides back and dragging reopens for its group.
+		if (!bIskoriscen)
+		{
+			OneItemEnabledNo = ItemNo;
+			StartCoroutine("MoveBack");
 		}
 
 	}
@@ -587,7 +594,8 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 			yield return new WaitForEndOfFrame();
 			bMovingBack = false;
 
-			if (DragItemGraphics != null)
+			// The group's shared graphics is hidden only if no other item has taken it meanwhile.
+			if (DragItemGraphics != null && DragItemGraphics.transform.parent == transform)
 			{
 				DragItemGraphics.SetActive(false);
 			}

@@ -46,6 +46,7 @@ public class DragXRayItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             BottomRIghtLimit = transform.parent.Find("BR").position;
         }
         bDisposed = false;
+        bMovingBack = false;
         img = transform.GetComponent<Image>();
         // A null normal sprite marks a harmless item. Suspicious items keep a second sprite that
         // is shown once they are dragged outside the bag area.
@@ -125,7 +126,7 @@ public class DragXRayItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     {
         if (bEnableDrag == false) return;
 
-        if (!bDrag && !bDisposed)
+        if (!bDrag && !bDisposed && !bMovingBack)
         {
             // GameObject.Find returns null if no object has this name, and .transform then throws.
             if (TopMovementLimit == null) TopMovementLimit = GameObject.Find("TopMovementLimit").transform;

@@ -18,7 +18,7 @@ public class HomeScene : MonoBehaviour
 
     /// <summary>
     /// Static, so it survives scene loads; -1 means no game has been launched yet. Once it is set,
-    /// returning to the map plays the scene-show transition.
+    /// returning to the map scrolls it back there and plays the scene-show transition.
     /// </summary>
     static float mapVertcalPosition = -1;
     private void Awake()
@@ -48,6 +48,7 @@ public class HomeScene : MonoBehaviour
 
         if (mapVertcalPosition > -1)
         {
+            scrollRectMap.verticalNormalizedPosition = mapVertcalPosition;
             LevelTransition.Instance.ShowScene();
             yield return new WaitForSeconds(1);
         }

@@ -47,15 +47,21 @@ public class CheckInTests : GameTest
         Assert.Equal(1, Get<CanvasGroup>("DialogBalloon").alpha);
         Assert.Equal("Seat" + MiniGameCheckIn.travelSeat, Get<Image>("BalloonSeatPosition").sprite.name);
 
-        // A wrong seat slides back to its place and fills nothing.
+        // A wrong seat slides back to its place and fills nothing, also when tested on release.
         Run("click MainCamera ShowEmptyTicket", "wait 1.5");
         int wrong = 1 - MiniGameCheckIn.travelSeat;
         Vector3 home = Find("AddSeatPosition" + wrong).transform.position;
+        for (int i = 0; i < 2; i++) Get<DragItem>("AddSeatPosition" + i).bTestOnlyOnEndDrag = true;
         Run("drag AddSeatPosition" + wrong + " SeatTarget", "wait 1");
         Assert.Equal(home, Find("AddSeatPosition" + wrong).transform.position);
         Assert.False(Find("TicketSeatPosition").activeSelf);
 
-        FillTicket();
+        // The asked destination dropped while a wrong one still slides back is taken.
+        int destination = MiniGameCheckIn.travelDestination;
+        Run("drag TicketDestination" + (5 - destination) + " DestinationTarget", "drag TicketDestination" + destination + " DestinationTarget", "wait 1");
+        Assert.True(Find("Ticket/TicketDestination").activeSelf);
+
+        Run("drag AddSeatPosition" + MiniGameCheckIn.travelSeat + " SeatTarget", "wait 1", "drag AddClass" + MiniGameCheckIn.travelClass + " ClassTarget", "wait 6");
         Assert.Equal(new Vector3(7, -1, 0), Find("XRayMachine").transform.position);
         Run("drag XRayMachine XRayPlace", "wait 4");
         Assert.False(Find("Background").activeSelf);
@@ -154,7 +160,7 @@ public class CheckInTests : GameTest
         StampAndOpenTicket();
         Run("drag TicketDestination" + MiniGameCheckIn.travelDestination + " DestinationTarget", "wait 1.5");
         Assert.Equal(-1, MiniGameCheckIn.travelDestination);
-        Assert.True(Find("TicketDestination").activeSelf);
+        Assert.True(Find("Ticket/TicketDestination").activeSelf);
         AssertHint(3);
         Run("drag AddSeatPosition" + MiniGameCheckIn.travelSeat + " SeatTarget", "wait 1.5");
         AssertHint(4);
