@@ -27,7 +27,7 @@ public class HomeScene : MonoBehaviour
         Input.multiTouchEnabled = false;
 
         // 4:3 gives scale 1; 16:9 (about 1.778) gives 1 + 0.444 * 0.38, about 1.17.
-        BGMap.localScale = (1 + ((float)Screen.width / (float)Screen.height - 1.3333334f) * 0.38f) * Vector3.one;
+        BGMap.localScale = (1 + ((float)Screen.width / Screen.height - 1.3333334f) * 0.38f) * Vector3.one;
     }
 
 

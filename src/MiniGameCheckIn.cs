@@ -59,8 +59,8 @@ public class MiniGameCheckIn : MonoBehaviour
     IEnumerator Start()
     {
         // While paused, only the four animators listed in FLPauseGame are frozen.
-        GlobalVariables.OnPauseGame += new GlobalVariables.PauseGameAction(FLPauseGame);
-        GlobalVariables.OnFLContinueGame += new GlobalVariables.FLContinueGameAction(FL_ContinueGame);
+        GlobalVariables.OnPauseGame += FLPauseGame;
+        GlobalVariables.OnFLContinueGame += FL_ContinueGame;
         
         ButtonNext.SetActive(false);
         txtGoal.text = "0/3";
