@@ -402,7 +402,7 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 		if (bIskoriscen) { return; }
 		if (bMovingBack) { return; }
 		if (TopMovementLimit == null) { TopMovementLimit = GameObject.Find("TopMovementLimit").transform; }
-		if (TestTopMovementLimit == null && transform.Find("TestTopMovementLimit") != null) { TestTopMovementLimit = transform.Find("TestTopMovementLimit").transform; }
+		if (TestTopMovementLimit == null && transform.Find("TestTopMovementLimit") != null) { TestTopMovementLimit = transform.Find("TestTopMovementLimit"); }
 		if (TestTopMovementLimit == null) { TestTopMovementLimit = transform; }
 
 		// Cancels any unfinished snap or fade from an earlier drag.
@@ -465,7 +465,7 @@ public class DragItem : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 
 				if (DragItemParent == null)
 				{
-					DragItemParent = GameObject.Find("DragItemParent").transform; ;
+					DragItemParent = GameObject.Find("DragItemParent").transform;
 				}
 
 				// DragItemParent is moved onto the current parent first; SetParent keeps the world

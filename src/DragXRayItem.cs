@@ -33,7 +33,7 @@ public class DragXRayItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     {
         ParentOld = transform.parent;
 		// Items are reparented here while dragged and returned to ParentOld by Init and MoveBack.
-		DragItemParent = transform.parent.parent.Find("DragItemParent2").transform;
+		DragItemParent = transform.parent.parent.Find("DragItemParent2");
         TestPoint = transform;
     }
     public void Init(Sprite xRayImg, Sprite noramlImg)
@@ -132,7 +132,7 @@ public class DragXRayItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             if (TopMovementLimit == null) TopMovementLimit = GameObject.Find("TopMovementLimit").transform;
             if (TestTopMovementLimit == null && transform.Find("TestTopMovementLimit") != null)
             {
-                TestTopMovementLimit = transform.Find("TestTopMovementLimit").transform;
+                TestTopMovementLimit = transform.Find("TestTopMovementLimit");
                 // Only the y of sizeDelta is kept, so the test point sits that far above the
                 // pivot: 80x120 gives (0, 120).
                 TestTopMovementLimit.localPosition = transform.GetComponent<RectTransform>().sizeDelta;
